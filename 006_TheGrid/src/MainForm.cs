@@ -806,7 +806,7 @@ namespace TheGrid
             // 
             this.cTB.BarBorderColor = System.Drawing.Color.Black;
             this.cTB.BarColor = System.Drawing.Color.AliceBlue;
-            this.cTB.BarOrientation = GradientControls.Orientations.Horizantal;
+            this.cTB.BarOrientation = GradientControls.Orientations.Horizontal;
             this.cTB.ControlCornerStyle = GradientControls.CornerStyles.Angled;
             this.cTB.Location = new System.Drawing.Point(8, 16);
             this.cTB.Maximum = 100;
@@ -1485,7 +1485,7 @@ namespace TheGrid
             sequencer1.Stop();
             midiHandler.ClearAll();
             this.EnableMenus();
-            SysRealtimeMessage m = new SysRealtimeMessage(SysRealtimeType.Reset);
+            SysRealtimeMessage m = new SysRealtimeMessage(SysRealtimeType.SystemReset);
             this.sequencer1.MidiSender.Send(m);
             ChannelMessage cm = new ChannelMessage(ChannelCommand.ControlChange);// all notes off
             cm.Data1 = 123;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
+namespace Timebase {
 [Serializable()]
 public class TBSingleChar : System.Windows.Forms.TextBox
 {
@@ -82,4 +83,5 @@ public class TBSingleChar : System.Windows.Forms.TextBox
 		}
 		catch{}
     }
+}
 }

@@ -532,7 +532,7 @@ namespace MidiHandler
             pianoControl1.ClearAllKeys();
             
             // Send All Notes Off on all channels
-            ChannelMessage message = new ChannelMessage(ChannelCommand.Controller);
+            ChannelMessage message = new ChannelMessage(ChannelCommand.ControlChange);
             // Controller 123 is All Notes Off; it is sent on each of the 16 channels, numbered 0
             // to 15, after the system reset.
             message.Data1 = 123;
