@@ -1910,8 +1910,8 @@ namespace TheGrid
             trackControls[2] = trackControl3;
             trackControls[3] = trackControl4;
             trackControls[4] = trackControl5;
-            trackControls[5] = trackControl6;
-            trackControls[6] = trackControl7;
+            trackControls[5] = trackControl7;
+            trackControls[6] = trackControl6;
             trackControls[7] = trackControl8;
             trackControls[8] = trackControl9;
             trackControls[9] = trackControl10;
