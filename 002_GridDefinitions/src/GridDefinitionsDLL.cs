@@ -78,7 +78,7 @@ namespace GridDefinitions
 				case 2:
 					GridDefinition c = GetDef(currentNode.ParentId);
 					c.DeleteNoteList(currentNode.Id);
-					treeView1.Nodes.Remove(currentNode);
+					currentNode.Remove();
 					break;
 			}
 			// After any delete the selection falls back to the first definition. SetButtons

@@ -2,10 +2,11 @@
 // one input, both id 0. The output writes each message, at the moment it is sent, as one line on
 // standard output ("MIDI OUT 90 3C 64": status byte first, then the data bytes, in hex). The
 // input reads lines of hex bytes ("F8", "90 3C 64") from standard input on a background thread,
-// only when standard input is redirected, and stops at the end of the input; lines that are not
-// one whole message are skipped.
+// only when standard input is redirected or Console.SetIn has put another reader in place of the
+// terminal, and stops at the end of the input; lines that are not one whole message are skipped.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 
 namespace Multimedia.Midi
@@ -45,6 +46,8 @@ namespace Multimedia.Midi
 	internal class ConsoleMidiIn
 	{
 		public const string Name = "Console MIDI in";
+		// Console.In as the first sequencer found it, so a reader set later in its place is read.
+		internal static TextReader StandardIn;
 		private Action<object> received;
 
 		// received gets each ChannelMessage or SysRealtimeMessage, on the reading thread.
@@ -53,7 +56,7 @@ namespace Multimedia.Midi
 			if (id != 0)
 				throw new ArgumentException("There is no MIDI input device " + id + ".", "id");
 			this.received = received;
-			if (Console.IsInputRedirected)
+			if (Console.IsInputRedirected || Console.In != StandardIn)
 			{
 				Thread reader = new Thread(Read);
 				reader.IsBackground = true;

@@ -45,6 +45,8 @@ namespace Multimedia.Midi
 		public Sequencer(IContainer container)
 		{
 			container.Add(this);
+			if (ConsoleMidiIn.StandardIn == null)
+				ConsoleMidiIn.StandardIn = Console.In;
 			timer.Interval = 10;
 			timer.Tick += new EventHandler(timer_Tick);
 		}

@@ -161,9 +161,6 @@ namespace Programs
 			inEdit = false;
 			outputSet = false;
 
-			// Each template cell reports invalid input through cells_ValidationError.
-			foreach(Cell c in dataGrid.DataRowTemplate.Cells)
-				c.ValidationError += new Xceed.Grid.CellValidationErrorEventHandler(this.cells_ValidationError);
 
 		}
 
@@ -857,13 +854,19 @@ namespace Programs
 			if(currentState == (int) States.Min){
 				currentState = (int) States.Max;
 				expander.Image = imageList1.Images[1];
+				// The bounds before expanding (after the form's scaling) are the collapsed layout
+				// that the second click restores.
+				lOrg = this.Left;
+				tOrg = this.Top;
+				wOrg = this.Width;
+				hOrg = this.Height;
 				this.BringToFront();
 				this.Width = 715;
 				this.Height = 264;
 			} else {
 				currentState = (int) States.Min;
 				expander.Image = imageList1.Images[0];
-				// Collapsing restores the position and size recorded in OnCreateControl.
+				// Collapsing restores the position and size recorded on expanding.
 				this.Left = lOrg;
 				this.Top = tOrg;
 				this.Width = wOrg;
@@ -875,12 +878,6 @@ namespace Programs
 		protected override void OnCreateControl()
 		{
 			base.OnCreateControl ();
-			// The bounds at creation are the collapsed layout that expander_Click restores. This
-			// must run before any expansion.
-			lOrg = this.Left;
-			tOrg = this.Top;
-			wOrg = this.Width;
-			hOrg = this.Height;
 			// The grid fills the height minus a 6 pixel margin. Its width stops 2 pixels short of
 			// the expander so the button stays visible.
 			dataGrid.Height = this.Height - 6;
