@@ -146,7 +146,8 @@ namespace BitmapButton
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Left)
+			// A disabled button takes no press, so no Click can follow.
+			if (e.Button == MouseButtons.Left && Enabled)
 			{
 				Focus();
 				Capture = true;
