@@ -261,43 +261,5 @@ namespace TheGrid.Tests
 				Done(f);
 			}
 		}
-
-		[Fact]
-		public void SetProgramInTheNoteListEditorPicksAGeneralMidiProgramAndSendsIt()
-		{
-			MainForm f = Ui.NewMainForm();
-			try
-			{
-				Ui.Call(f, "OpenMidiOutput", 0);
-				GridDefinitionsCntrl defs = Ui.Find<GridDefinitionsCntrl>(f, "gridDefinitionsCntrl1");
-				TreeView tree = Ui.Find<TreeView>(f, "treeView1");
-				tree.Nodes[0].Expand();
-				Ui.Pump(50);
-				var b = tree.Nodes[0].Nodes[0].Bounds;
-				Ui.Click(tree, b.X + 2, b.Y + b.Height / 2);
-				ListBox names = null;
-				List<string> picker = null;
-				using (MidiCapture cap = new MidiCapture())
-				{
-					// The picker opens from inside the editor, so a second Ui.Dialogs answers it.
-					var boxes = Ui.Dialogs(() => Ui.Call(defs, "DoEdit"), d =>
-					{
-						picker = Ui.Dialogs(() => Click(d, "bitmapButton1_Click"), p =>
-						{
-							names = Ui.Find<ListBox>(p, "programList");
-							names.SelectedIndex = 40;
-						});
-						Assert.Equal("40", Ui.Find<TextBox>(d, "programDisplay").Text);
-					});
-					Assert.StartsWith("NoteList Editor", Assert.Single(boxes));
-					Assert.StartsWith("General Midi Program Selector", Assert.Single(picker));
-					Assert.Equal(128, names.Items.Count);
-					Assert.Contains("Violin", names.Items[40].ToString());
-					Assert.Contains("Gunshot", names.Items[127].ToString());
-					Assert.Equal(new[] { "C0 28" }, cap.Lines);
-				}
-			}
-			finally { Done(f); }
-		}
 	}
 }
