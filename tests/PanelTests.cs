@@ -17,13 +17,6 @@ namespace TheGrid.Tests
 	/// <summary>The panels and dialogs as MainForm uses them: time bases, MIDI delay, note list editor, MIDI display, playback.</summary>
 	public class PanelTests
 	{
-		static MainForm WithOutput()
-		{
-			MainForm f = Ui.NewMainForm();
-			Ui.Call(f, "OpenMidiOutput", 0);
-			return f;
-		}
-
 		static bool[] Checks(Control panel)
 		{
 			return Ui.Get<CheckEdit[]>(panel, "checkBoxes").Select(c => c.Checked).ToArray();
@@ -112,7 +105,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void DelayKeysPickTheEchoLengthAndRepeatsTheEchoCount()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				MidiDelay d = Ui.Get<MidiDelay>(f, "midiDelay1");
@@ -148,7 +141,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void NoteListEditorEntersNotesPreviewsThemAndKeepsItsRanges()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			IMidiSender output = Ui.Get<Sequencer>(f, "sequencer1").MidiSender;
 			NoteList list = new NoteList(DateTime.Now);
 			list.MidiChannel = 3;
@@ -223,7 +216,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void MidiDisplayLightsSentNotesUntilTheirNoteOffFiltersAndTakesNewColours()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				MidiHandler.MidiHandler mh = Ui.Get<MidiHandler.MidiHandler>(f, "midiHandler");
@@ -260,7 +253,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void WhilePlayingTheLedBlinksOnEachBeatAndThePositionBarFollows()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				Ui.Call(f, "OpenMidiFile", MidiFiles.Write(250000, 1));
@@ -295,7 +288,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void DialogsCloseOnTheirOwnButtonsWithTheirResult()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			NoteListEditor ed = new NoteListEditor(new NoteList(DateTime.Now));
 			try
 			{
@@ -340,7 +333,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void DisabledButtonsShowInactiveAndIgnoreClicks()
 		{
-			MainForm f = WithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				GridDefinitionsCntrl defs = Ui.Get<GridDefinitionsCntrl>(f, "gridDefinitionsCntrl1");

@@ -12,13 +12,6 @@ namespace TheGrid.Tests
 {
 	public class ProgramChangeTests
 	{
-		static MainForm OpenWithOutput()
-		{
-			MainForm f = Ui.NewMainForm();
-			Ui.Call(f, "OpenMidiOutput", 0);
-			return f;
-		}
-
 		// Clicks the middle of a cell where the grid shows it (field null: the row selector).
 		static void ClickCell(GridControl g, Row row, string field, MouseButtons button = MouseButtons.Left)
 		{
@@ -53,7 +46,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void GridDefinitionEditorKeepsTheTablesProgramChangesAndTheDefinitionSendsThem()
 		{
-			MainForm f = OpenWithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				var defs = Ui.Find<GridDefinitionsCntrl>(f, "gridDefinitionsCntrl1");
@@ -99,7 +92,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void ProgramChangesPanelSendsARowsProgramsOnItsKeyButNotWhileEditing()
 		{
-			MainForm f = OpenWithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				var panel = Ui.Find<Programs.ProgramChanges>(f, "programChanges1");
@@ -148,7 +141,7 @@ namespace TheGrid.Tests
 		[Fact]
 		public void AnEmptyKeyGivesOneBoxAndTheCellStaysOpen()
 		{
-			MainForm f = OpenWithOutput();
+			MainForm f = Ui.WithOutput();
 			try
 			{
 				var panel = Ui.Find<Programs.ProgramChanges>(f, "programChanges1");

@@ -11,6 +11,7 @@ using TheGrid;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TheGrid.Tests.CleanRegistry]
 
 namespace TheGrid.Tests
 {
@@ -18,6 +19,12 @@ namespace TheGrid.Tests
 	public static class Ui
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static void CleanRegistry()
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Fernwood Software", false);
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Example Tools", false);
+		}
 
 		public static T Get<T>(object o, string field)
 		{
@@ -116,13 +123,27 @@ namespace TheGrid.Tests
 		/// <summary>The program's form as Main makes it, shown, with a clean registry.</summary>
 		public static MainForm NewMainForm(string setup = "")
 		{
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Fernwood Software", false);
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Example Tools", false);
+			CleanRegistry();
 			MainForm f = new MainForm(setup);
 			f.Show();
 			Pump(100);
 			return f;
 		}
+
+		/// <summary>The form with the console MIDI output chosen, as MIDI ▸ Output Device… does.</summary>
+		public static MainForm WithOutput()
+		{
+			MainForm f = NewMainForm();
+			Call(f, "OpenMidiOutput", 0);
+			return f;
+		}
+	}
+
+	/// <summary>The program keeps its devices, recent files and colours in the registry: each test leaves none behind.</summary>
+	[AttributeUsage(AttributeTargets.Assembly)]
+	public sealed class CleanRegistryAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void After(MethodInfo methodUnderTest) { Ui.CleanRegistry(); }
 	}
 
 	/// <summary>Collects the MIDI OUT lines the output device writes while it is alive.</summary>
