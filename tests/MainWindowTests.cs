@@ -25,13 +25,6 @@ namespace TheGrid.Tests
 		}
 
 		// Title and text of each message box the action opens (Mono draws the text, so it is read from the box).
-		static List<string> Boxes(Action action)
-		{
-			List<string> seen = new List<string>();
-			Ui.Dialogs(action, d => seen.Add(d.Text + ": " + Ui.Get<string>(d, "msgbox_text")));
-			return seen;
-		}
-
 		static MainForm OpenFile(out TrackControl[] rows)
 		{
 			MainForm f = Ui.NewMainForm();
@@ -80,7 +73,7 @@ namespace TheGrid.Tests
 				Control presets = Ui.Find<Control>(f, "trackPresets");
 				BitmapButton.BitmapButton one = Ui.Find<BitmapButton.BitmapButton>(presets, "presetButton1");
 				rows[1].Mute = true;
-				Assert.Equal(new[] { "Preset: Preset 1 saved" }, Boxes(() => one.PerformClick()));
+				Assert.Equal(new[] { "Preset: Preset 1 saved" }, Ui.MessageBoxes(() => one.PerformClick()));
 				rows[1].Mute = false;
 				rows[2].Mute = true;
 				Assert.Equal("90,92", Play(f));
@@ -196,12 +189,12 @@ namespace TheGrid.Tests
 			MainForm f = Ui.NewMainForm();
 			try
 			{
-				Assert.Equal(new[] { "File Not Found: File " + missing + " not found" }, Boxes(() => f.OpenMRUFile(missing)));
+				Assert.Equal(new[] { "File Not Found: File " + missing + " not found" }, Ui.MessageBoxes(() => f.OpenMRUFile(missing)));
 				Assert.Empty(Recent(f).MenuItems);
 				f.OpenMRUFile(path);
 				File.WriteAllText(path, "not a setup");
 				MenuItem item = Recent(f).MenuItems.Cast<MenuItem>().Single();
-				Assert.Equal(new[] { "File Not Found: File " + path + " not found" }, Boxes(() => item.PerformClick()));
+				Assert.Equal(new[] { "File Not Found: File " + path + " not found" }, Ui.MessageBoxes(() => item.PerformClick()));
 				Assert.Empty(Recent(f).MenuItems);
 			}
 			finally { f.Close(); f.Dispose(); File.Delete(path); }

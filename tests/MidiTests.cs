@@ -28,13 +28,6 @@ namespace TheGrid.Tests
 		}
 
 		/// <summary>Title and message of each message box the action shows (Mono draws the message itself).</summary>
-		static List<string> Messages(Action action)
-		{
-			List<string> m = new List<string>();
-			Ui.Dialogs(action, d => m.Add(d.Text + ": " + Ui.Get<string>(d, "msgbox_text")));
-			return m;
-		}
-
 		static void Click(object o, string handler) { Ui.Call(o, handler, null, EventArgs.Empty); }
 
 		/// <summary>Pumps until the line has gone out count times (at most 2.5 s); returns the ms waited.</summary>
@@ -89,7 +82,7 @@ namespace TheGrid.Tests
 				k = Registry.CurrentUser.CreateSubKey(MidiKey);
 				k.SetValue("MidiOutput", "3");
 				k.SetValue("MidiInput", "5");
-				boxes = Messages(() => { h = new MainForm(""); h.Show(); });
+				boxes = Ui.MessageBoxes(() => { h = new MainForm(""); h.Show(); });
 				Assert.Equal(2, boxes.Count);
 				Assert.StartsWith("MIDI Error: Error Opening MIDI Input device.", boxes[0]);
 				Assert.StartsWith("MIDI Error: Error Opening MIDI Output device.", boxes[1]);
@@ -132,7 +125,7 @@ namespace TheGrid.Tests
 				Ui.Call(f, "OpenMidiFile", good);
 				string bad = Path.Combine(Path.GetTempPath(), "thegrid-test-" + Guid.NewGuid().ToString("N") + ".mid");
 				File.WriteAllText(bad, "not a MIDI file");
-				string box = Assert.Single(Messages(() => Ui.Call(f, "OpenMidiFile", bad)));
+				string box = Assert.Single(Ui.MessageBoxes(() => Ui.Call(f, "OpenMidiFile", bad)));
 				Assert.StartsWith("Error!: ", box);
 				Assert.Contains(bad, box);
 				Assert.Equal(Path.GetFileName(good), Ui.Find<TextBox>(f, "fileName").Text);
@@ -243,7 +236,7 @@ namespace TheGrid.Tests
 			try
 			{
 				Console.SetIn(feed);
-				Assert.Equal("Output not Selected: You must select a Midi Output first!", Assert.Single(Messages(() => Click(f, "menuThru_Click"))));
+				Assert.Equal("Output not Selected: You must select a Midi Output first!", Assert.Single(Ui.MessageBoxes(() => Click(f, "menuThru_Click"))));
 				Ui.Call(f, "OpenMidiOutput", 0);
 				Ui.Call(f, "OpenMidiInput", 0);
 				using (MidiCapture cap = new MidiCapture())

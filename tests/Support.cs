@@ -106,6 +106,14 @@ namespace TheGrid.Tests
 			return seen;
 		}
 
+		/// <summary>Like Dialogs for message boxes, which Mono draws: "caption: text" per box.</summary>
+		public static List<string> MessageBoxes(Action action)
+		{
+			List<string> seen = new List<string>();
+			Dialogs(action, d => seen.Add(d.Text + ": " + Get<string>(d, "msgbox_text")));
+			return seen;
+		}
+
 		static IEnumerable<string> Texts(Control c)
 		{
 			foreach (Control k in c.Controls)
