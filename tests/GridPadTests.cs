@@ -301,6 +301,8 @@ namespace TheGrid.Tests
 				Press(f, "deleteButton");
 				Assert.Equal(new[] { "Grid Definition - clone" }, Texts(tree.Nodes));
 				Assert.Same(clone, defs.Cast<object>().Single());
+				// Deleting the selected definition selects the first one: it is what the pad plays.
+				Assert.Same(clone, Ui.Get<object>(Defs(f), "currentGridDefinition"));
 				Assert.False(del.Enabled || menuDel.Enabled);
 				Pick(f, 0, 1);
 				Menu(f, "menuDelete");
@@ -404,7 +406,11 @@ namespace TheGrid.Tests
 					int q = seq.Position;
 					Until(() => seq.Position > q + 48);
 					Assert.Equal(0, Count(midi, "81"));
+					// The Start button, focused since it was pressed, gets the key after the form: it starts nothing.
+					q = seq.Position;
 					Ui.Call(f, "OnKeyUp", new KeyEventArgs(Keys.Space));
+					Ui.Call(Ui.Get<Control>(f, "startButton"), "OnKeyUp", new KeyEventArgs(Keys.Space));
+					Assert.True(seq.Position >= q);
 					Until(() => Count(midi, "81") == 2);
 					Assert.Equal(new[] { "81 3C 3F", "81 43 3F" }, midi.Lines.Where(l => l.StartsWith("81")).OrderBy(l => l));
 					// Panic: a reset, then all notes off on each of the 16 channels.

@@ -27,7 +27,6 @@ namespace TheGrid.Tests
 			public override string ReadLine() { string s; return lines.TryTake(out s, 3000) ? s : null; }
 		}
 
-		/// <summary>Title and message of each message box the action shows (Mono draws the message itself).</summary>
 		static void Click(object o, string handler) { Ui.Call(o, handler, null, EventArgs.Empty); }
 
 		/// <summary>Pumps until the line has gone out count times (at most 2.5 s); returns the ms waited.</summary>
@@ -135,12 +134,20 @@ namespace TheGrid.Tests
 		}
 
 		[Fact]
-		public void StartPlaysTheFileAtItsTempoLoopsAndStopSilencesAllChannels()
+		public void StartPlaysTheFileAtItsTempoLoopsStopSilencesAllChannelsAndTheTrackerSeeks()
 		{
 			// 250000 us a quarter is 240 BPM: the last note-on (tick 288) comes 0.75 s after the first.
-			MainForm f = WithFile(250000, 1, 3);
+			MainForm f = Ui.NewMainForm();
+			Ui.Call(f, "OpenMidiFile", MidiFiles.Write(250000, 1, 3));
 			try
 			{
+				// Without an output Stop still stops, sends nothing and the program goes on.
+				using (MidiCapture cap = new MidiCapture())
+				{
+					Click(f, "stopButton_Click");
+					Assert.Empty(cap.Lines);
+				}
+				Ui.Call(f, "OpenMidiOutput", 0);
 				NumericUpDown tempo = Ui.Find<NumericUpDown>(f, "tempoNumericUpDown");
 				Ui.Get<DevExpress.XtraEditors.CheckEdit>(f, "loopCheck").Checked = true;
 				using (MidiCapture cap = new MidiCapture())
@@ -167,6 +174,21 @@ namespace TheGrid.Tests
 				// The tempo box sets the sequencer's tempo.
 				tempo.Value = 200;
 				Assert.Equal(300000, Ui.Get<Sequencer>(f, "sequencer1").Tempo);
+				// Loop off: the tracker dropped near the end goes on from there, past the notes between.
+				Ui.Get<DevExpress.XtraEditors.CheckEdit>(f, "loopCheck").Checked = false;
+				GradientControls.ColorTrackBar bar = Ui.Get<GradientControls.ColorTrackBar>(f, "cTB");
+				MenuItem open = Ui.Get<MenuItem>(f, "fileOpenMenuItem");
+				using (MidiCapture cap = new MidiCapture())
+				{
+					Click(f, "startButton_Click");
+					WaitFor(cap, "90 3C 64");
+					Ui.Click(bar, bar.Width - 12, bar.Height / 2);
+					Assert.InRange(bar.Value, 289, 383);
+					for (int i = 0; i < 300 && !open.Enabled; i++)
+						Ui.Pump(5);
+					Assert.True(open.Enabled);
+					Assert.Equal(new[] { "90 3C 64", "92 3C 64" }, cap.Lines.Where(l => l[0] == '9'));
+				}
 			}
 			finally { Done(f); }
 		}

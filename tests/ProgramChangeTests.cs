@@ -117,6 +117,10 @@ namespace TheGrid.Tests
 				Type(g, "PC10", "33", Keys.Enter);
 				DataRow row = g.DataRows.Cast<DataRow>().Single();
 				Assert.Equal("p,5,,,,,,,,,33,,,,,,", Cells(row));
+				// A row left without a key matches no key.
+				ClickCell(g, insertion, "PC2");
+				Type(g, "PC2", "7", Keys.Enter);
+				Assert.Equal(",,7,,,,,,,,,,,,,,", Cells(g.DataRows.Cast<DataRow>().Last()));
 				using (var midi = new MidiCapture())
 				{
 					Ui.Key(f, 'p');

@@ -7,7 +7,7 @@ namespace BitmapButton
 {
 	/// <summary>
 	/// A push button painted from one image per state (BtnState), with its text and borders.
-	/// Click fires on a left mouse-up inside after a press, on Enter or Space, and on PerformClick;
+	/// Click fires on a left mouse-up inside after a press, on Enter, and on PerformClick;
 	/// a DialogResult other than None is handed to the form, which closes a modal dialog.
 	/// </summary>
 	public class BitmapButton : Control, IButtonControl
@@ -187,16 +187,6 @@ namespace BitmapButton
 				PerformClick();
 			}
 			base.OnKeyDown(e);
-		}
-
-		protected override void OnKeyUp(KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Space && e.Modifiers == Keys.None)
-			{
-				e.Handled = true;
-				PerformClick();
-			}
-			base.OnKeyUp(e);
 		}
 
 		protected override void OnGotFocus(EventArgs e)

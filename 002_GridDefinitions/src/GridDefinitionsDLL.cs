@@ -84,8 +84,7 @@ namespace GridDefinitions
 			// After any delete the selection falls back to the first definition. SetButtons
 			// disables delete when only one item of a kind is left, so the tree always keeps at
 			// least one definition and each definition keeps at least one note list.
-			currentNode = (MyTreeNode) treeView1.Nodes[0];
-			treeView1.SelectedNode = currentNode;
+			SelectFirstDef();
 			SetButtons();
 		}
 

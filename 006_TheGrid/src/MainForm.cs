@@ -1485,6 +1485,10 @@ namespace TheGrid
             sequencer1.Stop();
             midiHandler.ClearAll();
             this.EnableMenus();
+            if (!outputSet)
+            {
+                return;
+            }
             SysRealtimeMessage m = new SysRealtimeMessage(SysRealtimeType.SystemReset);
             this.sequencer1.MidiSender.Send(m);
             ChannelMessage cm = new ChannelMessage(ChannelCommand.ControlChange);// all notes off
@@ -1594,7 +1598,7 @@ namespace TheGrid
 
         private void cTB_MouseUp(object sender, MouseEventArgs e)
         {
-            
+            sequencer1.Position = cTB.Value;
         }
         private void OnKeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {

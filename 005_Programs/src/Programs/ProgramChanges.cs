@@ -798,8 +798,8 @@ namespace Programs
 				string accum = keyCode.ToString();
 				foreach(DataRow dr in dataGrid.DataRows){
 					// Every row whose key matches is applied, so duplicate keys send all of their
-					// changes. A row with an empty Key cell would throw here.
-					if(dr.Cells[0].Value.ToString() == accum){
+					// changes.
+					if(Convert.ToString(dr.Cells[0].Value) == accum){
 						for(int i=1;i<17;i++){
 							if(dr.Cells[i].Value != null){
 								// Grid column i maps to MIDI channel i-1. For example, PC1 sends
