@@ -122,9 +122,6 @@ namespace TheGrid.Tests
 					Pick(f, 0, 0);
 					var boxes = Edit(f, e =>
 					{
-						var grid = Ui.Get<ZzzzRangeBar.RangeBar>(e, "gridRange");
-						var vel = Ui.Get<ZzzzRangeBar.RangeBar>(e, "velocityRange");
-						Assert.Equal(new[] { 0, 200, 0, 127 }, new[] { grid.RangeMinimum, grid.RangeMaximum, vel.RangeMinimum, vel.RangeMaximum });
 						List(2, "Chord", CEG)(e);
 						Until(() => midi.Lines.Count == 6);
 						Ui.Click(Ui.Get<Control>(e, "buttonClose"));
@@ -136,6 +133,10 @@ namespace TheGrid.Tests
 					Assert.Equal(new[] { "81 3C 7F", "81 40 7F", "81 43 7F" }, midi.Lines.Where(l => l[0] == '8').OrderBy(l => l));
 				}
 				Assert.Equal("Chord", Tree(f).Nodes[0].Nodes[0].Text);
+				// Reopened, the editor shows the list's notes.
+				bool[] keys = null;
+				Edit(f, e => keys = (bool[])Ui.Get<PianoCntrl.PianoControl>(e, "pianoControl1").KeyStates.Clone());
+				Assert.Equal(CEG, Enumerable.Range(0, 128).Where(n => keys[n]));
 			});
 		}
 

@@ -17,7 +17,7 @@ namespace TheGrid.Tests
 				Assert.True(f.Visible);
 				foreach (string name in new[] { "gridDefinitionsCntrl1", "programChanges1", "midiDelay1", "midiHandler",
 					"xyController1", "durationTimeBase", "mainTimeBase", "playbackGroupBox", "trackPresets" })
-					Assert.NotNull(Ui.Find<Control>(f, name));
+					Ui.Find<Control>(f, name);   // throws where the panel is missing
 				var rows = Ui.Get<Tracks.TrackControl[]>(f, "trackControls");
 				for (int i = 0; i < 16; i++)
 					Assert.Equal(i + 1, rows[i].TrackNumber);

@@ -78,7 +78,8 @@ namespace TheGrid.Tests
 
 		/// <summary>
 		/// Runs an action that opens modal windows; each window that appears is handed to answer
-		/// (which closes it) and its title and texts are returned, one string per window.
+		/// and its title and texts are returned, one string per window. A window the answer leaves
+		/// without a DialogResult is closed with OK.
 		/// </summary>
 		public static List<string> Dialogs(Action action, Action<Form> answer = null)
 		{
@@ -96,7 +97,7 @@ namespace TheGrid.Tests
 					seen.Add(f.Text + ": " + string.Join(" ", Texts(f)));
 					if (answer != null)
 						answer(f);
-					if (f.Visible)
+					if (f.Visible && f.DialogResult == DialogResult.None)
 						f.DialogResult = DialogResult.OK;
 				}
 			};
@@ -106,7 +107,10 @@ namespace TheGrid.Tests
 			return seen;
 		}
 
-		/// <summary>Like Dialogs for message boxes, which Mono draws: "caption: text" per box.</summary>
+		/// <summary>
+		/// Like Dialogs for message boxes: title and text of each box the action opens, "caption: text"
+		/// per box (Mono draws the text itself, so it is read from the box).
+		/// </summary>
 		public static List<string> MessageBoxes(Action action)
 		{
 			List<string> seen = new List<string>();

@@ -1,7 +1,3 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace TheGrid
 {
 	/// <summary>
@@ -11,7 +7,7 @@ namespace TheGrid
 	{
 		private System.Windows.Forms.Label nameLabel;
 		private System.Windows.Forms.Label versionLabel;
-		private System.Windows.Forms.Button okButton;
+		private BitmapButton.BitmapButton okButton;
 
 		public About()
 		{
@@ -24,7 +20,7 @@ namespace TheGrid
 		{
 			this.nameLabel = new System.Windows.Forms.Label();
 			this.versionLabel = new System.Windows.Forms.Label();
-			this.okButton = new System.Windows.Forms.Button();
+			this.okButton = new BitmapButton.BitmapButton();
 			this.SuspendLayout();
 			// 
 			// nameLabel
@@ -47,12 +43,33 @@ namespace TheGrid
 			// 
 			// okButton
 			// 
+			this.okButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.okButton.BackColor = System.Drawing.Color.Gainsboro;
+			this.okButton.BorderColor = System.Drawing.Color.DarkBlue;
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.okButton.FocusRectangleEnabled = true;
+			this.okButton.ForeColor = System.Drawing.Color.Navy;
+			this.okButton.Image = null;
+			this.okButton.ImageBorderColor = System.Drawing.Color.Chocolate;
+			this.okButton.ImageBorderEnabled = true;
+			this.okButton.ImageDropShadow = true;
+			this.okButton.ImageFocused = null;
+			this.okButton.ImageInactive = null;
+			this.okButton.ImageMouseOver = null;
+			this.okButton.ImageNormal = null;
+			this.okButton.ImagePressed = null;
+			this.okButton.InnerBorderColor = System.Drawing.Color.LightGray;
+			this.okButton.InnerBorderColor_Focus = System.Drawing.Color.LightBlue;
+			this.okButton.InnerBorderColor_MouseOver = System.Drawing.Color.DeepSkyBlue;
 			this.okButton.Location = new System.Drawing.Point(92, 76);
 			this.okButton.Name = "okButton";
+			this.okButton.OffsetPressedContent = true;
+			this.okButton.Padding = 5;
 			this.okButton.Size = new System.Drawing.Size(75, 23);
+			this.okButton.StretchImage = false;
 			this.okButton.TabIndex = 2;
 			this.okButton.Text = "OK";
+			this.okButton.TextDropShadow = false;
 			// 
 			// About
 			// 

@@ -22,17 +22,6 @@ namespace TheGrid
 		public MidiHandler.MidiHandlerData midiHandlerData;
 		public bool midiThru;
 		public bool linkCheck;
-
-		public Storage()
-		{
-			trackInfo = new ArrayList();
-			for (int i = 0; i < 16; i++)
-			{
-				TrackStorage ts = new TrackStorage();
-				ts.TrackNumber = i + 1;
-				trackInfo.Add(ts);
-			}
-		}
 	}
 
 	[Serializable]

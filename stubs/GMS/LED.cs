@@ -1,7 +1,7 @@
 // Stand-in for the outside LED instrument control: paints its LEDs with System.Drawing side by side,
-// each in the shape and the on or off colour of the style named for it (Styles.Create defines a
+// each a circle in the on or off colour of the style named for it (Styles.Create defines a
 // style, LEDs.UpdateItem gives LED number index a style); Value 0 shows the off colour, any other
-// value the on colour. BorderType Etched draws a sunken ring BorderWidth wide round each LED.
+// value the on colour. A sunken ring BorderWidth wide (BorderType Etched) is drawn round each LED.
 // ImageCollection and XMLDataType only carry the DataStream value the designer hands over.
 using System;
 using System.Collections.Generic;
@@ -15,14 +15,12 @@ namespace GMS.Instruments.Common
 {
 	public enum BevelTypeEnum
 	{
-		None,
 		Etched
 	}
 
 	public enum LEDShapeStyle
 	{
-		Circle,
-		Square
+		Circle
 	}
 
 	[Serializable]
@@ -42,9 +40,7 @@ namespace GMS.Instruments.LED
 	{
 		public class Style
 		{
-			public string Name, OnText, OffText;
 			public Color OnColor, OffColor;
-			public LEDShapeStyle Shape;
 		}
 
 		public class StyleCollection
@@ -60,12 +56,8 @@ namespace GMS.Instruments.LED
 			public void Create(string name, string onText, string offText, Color onColor, Color offColor, LEDShapeStyle shape)
 			{
 				Style s = new Style();
-				s.Name = name;
-				s.OnText = onText;
-				s.OffText = offText;
 				s.OnColor = onColor;
 				s.OffColor = offColor;
-				s.Shape = shape;
 				styles[name] = s;
 				owner.Invalidate();
 			}
@@ -149,39 +141,32 @@ namespace GMS.Instruments.LED
 					continue;
 				}
 				Rectangle r = new Rectangle(Width * i / n, 0, Width / n - 1, Height - 1);
-				if (BorderType == BevelTypeEnum.Etched && BorderWidth > 0)
+				if (BorderWidth > 0)
 				{
 					using (Pen dark = new Pen(SystemColors.ControlDark, BorderWidth))
-					using (GraphicsPath outer = Outline(s.Shape, r))
+					using (GraphicsPath outer = Outline(r))
 					{
 						g.DrawPath(dark, outer);
 					}
 					r.Inflate(-BorderWidth, -BorderWidth);
-					using (GraphicsPath inner = Outline(s.Shape, r))
+					using (GraphicsPath inner = Outline(r))
 					{
 						g.DrawPath(SystemPens.ControlLightLight, inner);
 					}
 					r.Inflate(-BorderWidth, -BorderWidth);
 				}
 				using (Brush b = new SolidBrush(value != 0 ? s.OnColor : s.OffColor))
-				using (GraphicsPath light = Outline(s.Shape, r))
+				using (GraphicsPath light = Outline(r))
 				{
 					g.FillPath(b, light);
 				}
 			}
 		}
 
-		private static GraphicsPath Outline(LEDShapeStyle shape, Rectangle r)
+		private static GraphicsPath Outline(Rectangle r)
 		{
 			GraphicsPath path = new GraphicsPath();
-			if (shape == LEDShapeStyle.Circle)
-			{
-				path.AddEllipse(r);
-			}
-			else
-			{
-				path.AddRectangle(r);
-			}
+			path.AddEllipse(r);
 			return path;
 		}
 	}

@@ -1,8 +1,8 @@
 // Stand-in for the outside colour track bar control: a bar with a tracker painted with
 // System.Drawing. Value is kept within Minimum..Maximum (a value set outside is clamped). Pressing
 // the left button on the bar and dragging moves the tracker under the pointer, changes Value and
-// raises Scroll. MaximumValueSide Poles.Left puts Maximum at the left (or top) end, Poles.Right at
-// the right (or bottom) end. CornerStyles.Angled cuts the corners of the bar and the tracker.
+// raises Scroll. MaximumValueSide Poles.Left puts Maximum at the left end, Poles.Right at
+// the right end. CornerStyles.Angled cuts the corners of the bar and the tracker.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -12,8 +12,7 @@ namespace GradientControls
 {
 	public enum Orientations
 	{
-		Horizontal,
-		Vertical
+		Horizontal
 	}
 
 	public enum CornerStyles
@@ -80,15 +79,10 @@ namespace GradientControls
 			}
 		}
 
-		private bool Horizontal
-		{
-			get { return BarOrientation == Orientations.Horizontal; }
-		}
-
 		// Room the tracker travels along the bar, in pixels.
 		private int Travel
 		{
-			get { return Math.Max(1, (Horizontal ? Width : Height) - TrackerSize); }
+			get { return Math.Max(1, Width - TrackerSize); }
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -118,7 +112,7 @@ namespace GradientControls
 
 		private void Drag(MouseEventArgs e)
 		{
-			double f = ((Horizontal ? e.X : e.Y) - TrackerSize / 2) / (double)Travel;
+			double f = (e.X - TrackerSize / 2) / (double)Travel;
 			f = Math.Max(0, Math.Min(1, f));
 			if (MaximumValueSide == Poles.Left)
 			{
@@ -144,17 +138,8 @@ namespace GradientControls
 				f = 1 - f;
 			}
 			int pos = (int)Math.Round(f * Travel);
-			Rectangle bar, tracker;
-			if (Horizontal)
-			{
-				bar = new Rectangle(TrackerSize / 2, Height / 3, Width - TrackerSize, Height - 2 * (Height / 3));
-				tracker = new Rectangle(pos, 0, TrackerSize, Height);
-			}
-			else
-			{
-				bar = new Rectangle(Width / 3, TrackerSize / 2, Width - 2 * (Width / 3), Height - TrackerSize);
-				tracker = new Rectangle(0, pos, Width, TrackerSize);
-			}
+			Rectangle bar = new Rectangle(TrackerSize / 2, Height / 3, Width - TrackerSize, Height - 2 * (Height / 3));
+			Rectangle tracker = new Rectangle(pos, 0, TrackerSize, Height);
 			Draw(g, bar, BarColor, BarBorderColor);
 			Draw(g, tracker, TrackerColor, TrackerBorderColor);
 		}

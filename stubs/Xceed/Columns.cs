@@ -12,15 +12,12 @@ namespace Xceed.Grid
 	public enum HorizontalAlignment
 	{
 		Left,
-		Center,
-		Right
+		Center
 	}
 
 	public enum SortDirection
 	{
-		None,
-		Ascending,
-		Descending
+		None
 	}
 
 	public class Column

@@ -103,11 +103,10 @@ namespace Xceed.Grid.Editors
 
 namespace Xceed.UI
 {
-	// Office2003 paints the column headers with a light blue gradient; the others paint them flat.
+	// Office2003 paints the column headers with a light blue gradient; System paints them flat.
 	public enum UIStyle
 	{
 		System,
-		WindowsClassic,
 		Office2003
 	}
 }

@@ -282,11 +282,6 @@ namespace Xceed.Grid
 			this.row = row;
 		}
 
-		public int Count
-		{
-			get { return this.list.Count; }
-		}
-
 		public Cell this[int index]
 		{
 			get { return this.list[index]; }

@@ -1,10 +1,9 @@
 // Stand-in for the outside range bar control: a bar spanning TotalMinimum..TotalMaximum with a
-// scale of DivisionNum divisions (ticks on the ScaleOrientation side) and two marks for
+// scale of DivisionNum divisions (ticks above the bar) and two marks for
 // RangeMinimum and RangeMaximum, the part between them filled with InnerColor. The user drags the
 // mark nearer the pointer (keeping the pointer's offset from it); it stays within the totals and
 // does not pass the other mark, and RangeChanging is raised while it moves. The program's own
-// settings of the properties are stored as given and raise nothing. Vertical bars run from the
-// top (minimum) down.
+// settings of the properties are stored as given and raise nothing.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -13,14 +12,12 @@ namespace ZzzzRangeBar
 {
 	public enum RangeBarOrientation
 	{
-		Horizontal,
-		Vertical
+		Horizontal
 	}
 
 	public enum TopBottomOrientation
 	{
-		Top,
-		Bottom
+		Top
 	}
 
 	public class RangeBar : Control
@@ -82,22 +79,7 @@ namespace ZzzzRangeBar
 		public RangeBarOrientation Orientation { get; set; }
 		public TopBottomOrientation ScaleOrientation { get; set; }
 
-		private bool Vertical
-		{
-			get { return Orientation == RangeBarOrientation.Vertical; }
-		}
-
-		// Drawing is done along u (the bar's length) and across v; a vertical bar is a turned one.
-		private int Length
-		{
-			get { return Vertical ? Height : Width; }
-		}
-
-		private int Across
-		{
-			get { return Vertical ? Width : Height; }
-		}
-
+		// Drawing is done along u, the x position on the bar.
 		private int MarkWidth
 		{
 			get { return Math.Max(4, HeightOfMark * 2 / 3); }
@@ -108,12 +90,12 @@ namespace ZzzzRangeBar
 			int span = totalMaximum - totalMinimum;
 			double f = span != 0 ? (value - totalMinimum) / (double)span : 0;
 			f = Math.Max(0, Math.Min(1, f));
-			return MarkWidth / 2 + (int)Math.Round(f * (Length - MarkWidth - 1));
+			return MarkWidth / 2 + (int)Math.Round(f * (Width - MarkWidth - 1));
 		}
 
 		private int FromU(int u)
 		{
-			double f = (u - MarkWidth / 2) / (double)Math.Max(1, Length - MarkWidth - 1);
+			double f = (u - MarkWidth / 2) / (double)Math.Max(1, Width - MarkWidth - 1);
 			f = Math.Max(0, Math.Min(1, f));
 			return totalMinimum + (int)Math.Round(f * (totalMaximum - totalMinimum));
 		}
@@ -125,7 +107,7 @@ namespace ZzzzRangeBar
 			{
 				return;
 			}
-			int u = Vertical ? e.Y : e.X;
+			int u = e.X;
 			int dMin = Math.Abs(u - ToU(rangeMinimum));
 			int dMax = Math.Abs(u - ToU(rangeMaximum));
 			dragged = dMin < dMax || (dMin == dMax && u < ToU(rangeMinimum)) ? 1 : 2;
@@ -143,7 +125,7 @@ namespace ZzzzRangeBar
 
 		private void Drag(MouseEventArgs e)
 		{
-			int v = FromU((Vertical ? e.Y : e.X) - grab);
+			int v = FromU(e.X - grab);
 			if (dragged == 1)
 			{
 				v = Math.Min(v, rangeMaximum);
@@ -178,13 +160,7 @@ namespace ZzzzRangeBar
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			if (Vertical)
-			{
-				// (u, v) is drawn at (Width - v, u).
-				g.TranslateTransform(Width, 0);
-				g.RotateTransform(90);
-			}
-			int mid = Across / 2;
+			int mid = Height / 2;
 			int uMin = ToU(rangeMinimum);
 			int uMax = ToU(rangeMaximum);
 			Rectangle bar = new Rectangle(ToU(totalMinimum), mid - HeightOfBar / 2, ToU(totalMaximum) - ToU(totalMinimum), HeightOfBar);
@@ -194,8 +170,7 @@ namespace ZzzzRangeBar
 				g.FillRectangle(inner, Math.Min(uMin, uMax), bar.Y, Math.Abs(uMax - uMin), HeightOfBar);
 			}
 			g.DrawRectangle(Pens.Gray, bar);
-			bool top = ScaleOrientation == TopBottomOrientation.Top;
-			int tick = top ? mid - HeightOfMark / 2 - 2 - HeightOfTick : mid + HeightOfMark / 2 + 2;
+			int tick = mid - HeightOfMark / 2 - 2 - HeightOfTick;
 			for (int i = 0; i <= divisionNum; i++)
 			{
 				int u = bar.X + (divisionNum > 0 ? bar.Width * i / divisionNum : 0);
