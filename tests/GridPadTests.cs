@@ -87,12 +87,6 @@ namespace TheGrid.Tests
 			return Ui.Get<Sequencer>(f, "sequencer1");
 		}
 
-		static void Until(Func<bool> done)
-		{
-			for (DateTime end = DateTime.Now.AddMilliseconds(1500); !done() && DateTime.Now < end; )
-				Ui.Pump(5);
-		}
-
 		// The lines other than clocks, each with its tick: that of the last clock before it (within 3 ticks).
 		static List<KeyValuePair<int, string>> Timed(MidiCapture midi, string prefix)
 		{
@@ -123,7 +117,7 @@ namespace TheGrid.Tests
 					var boxes = Edit(f, e =>
 					{
 						List(2, "Chord", CEG)(e);
-						Until(() => midi.Lines.Count == 6);
+						Ui.Until(() => midi.Lines.Count == 6);
 						Ui.Click(Ui.Get<Control>(e, "buttonClose"));
 					});
 					Assert.Single(boxes);
@@ -176,7 +170,7 @@ namespace TheGrid.Tests
 						at.Add(seq.Position);
 						Ui.Click(pad, p.x, p.y);
 						heights.Add(pad.YValue);
-						Until(() => Count(midi, "81") > offs);
+						Ui.Until(() => Count(midi, "81") > offs);
 					}
 					var notes = Timed(midi, "").Where(t => t.Value.StartsWith("91") || t.Value.StartsWith("81")).ToList();
 					Assert.Equal(6, notes.Count);
@@ -208,9 +202,9 @@ namespace TheGrid.Tests
 				{
 					Sequencer seq = Play(f, 'c', 'g');
 					Ui.Call(pad, "OnMouseDown", At(128, 128));
-					Until(() => Count(midi, "91 40") >= 3);
+					Ui.Until(() => Count(midi, "91 40") >= 3);
 					Ui.Call(pad, "OnMouseMove", At(230, 128));
-					Until(() => Count(midi, "92 4F") >= 1);
+					Ui.Until(() => Count(midi, "92 4F") >= 1);
 					Ui.Call(pad, "OnMouseUp", At(230, 128));
 					var e = Timed(midi, "91 40");
 					Assert.Equal(new[] { e[0].Key + 48, e[0].Key + 96 }, new[] { e[1].Key, e[2].Key });
@@ -247,12 +241,12 @@ namespace TheGrid.Tests
 				{
 					Sequencer seq = Play(f, 'v', 'g');
 					Ui.Click(pad, 30, 30);
-					Until(() => Count(midi, "91") == 1);
+					Ui.Until(() => Count(midi, "91") == 1);
 					Ui.Click(pad, 230, 110);
-					Until(() => Count(midi, "91") == 2);
+					Ui.Until(() => Count(midi, "91") == 2);
 					Ui.Click(pad, 128, 200);
 					int q = seq.Position;
-					Until(() => seq.Position > q + 60);
+					Ui.Until(() => seq.Position > q + 60);
 					var on = midi.Lines.Where(l => l.StartsWith("91")).ToList();
 					Assert.Equal(2, on.Count);
 					Assert.StartsWith("91 4F", on[0]);
@@ -340,13 +334,13 @@ namespace TheGrid.Tests
 					Ui.Key(f, 'k');
 					Assert.Same(Tree(f).Nodes[1], Tree(f).SelectedNode);
 					Ui.Click(pad, 128, 128);
-					Until(() => Count(midi, "92") == 1);
+					Ui.Until(() => Count(midi, "92") == 1);
 					// Wheel away from the user: the previous definition; towards: the next; none past either end.
 					foreach (int delta in new[] { 120, 120 })
 						Ui.Call(pad, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 9, 9, delta));
 					Assert.Same(Tree(f).Nodes[0], Tree(f).SelectedNode);
 					Ui.Click(pad, 128, 128);
-					Until(() => Count(midi, "91") == 1);
+					Ui.Until(() => Count(midi, "91") == 1);
 					foreach (int delta in new[] { -120, -120 })
 						Ui.Call(pad, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 9, 9, delta));
 					Assert.Same(Tree(f).Nodes[1], Tree(f).SelectedNode);
@@ -368,9 +362,9 @@ namespace TheGrid.Tests
 					Ui.Call(f, "OnKeyDown", new KeyEventArgs(Keys.ControlKey));
 					Ui.Key(f, (char)('r' - 96)); // Ctrl+R: an eighth note delay
 					Ui.Click(pad, 128, 128);
-					Until(() => Count(midi, "91 40") == 3);
+					Ui.Until(() => Count(midi, "91 40") == 3);
 					int q = seq.Position;
-					Until(() => seq.Position > q + 60);
+					Ui.Until(() => seq.Position > q + 60);
 					var on = Timed(midi, "91 40");
 					// The note, then two echoes an eighth (48 ticks) apart, the velocity falling by 63 / 2 + 2.
 					Assert.Equal(new[] { "91 40 3F", "91 40 3F", "91 40 1E" }, on.Select(t => t.Value));
@@ -380,10 +374,10 @@ namespace TheGrid.Tests
 					// With a quarter note delay (Ctrl+E), the clear-delay button drops the echoes queued.
 					Ui.Key(f, (char)('e' - 96));
 					Ui.Click(pad, 128, 128);
-					Until(() => Count(midi, "91 40") == 4);
+					Ui.Until(() => Count(midi, "91 40") == 4);
 					Ui.Call(f, "resetButton_Click", null, EventArgs.Empty);
 					q = seq.Position;
-					Until(() => seq.Position > q + 100);
+					Ui.Until(() => seq.Position > q + 100);
 					Assert.Equal(4, Count(midi, "91 40"));
 					Ui.Call(f, "OnKeyUp", new KeyEventArgs(Keys.ControlKey));
 				}
@@ -401,18 +395,18 @@ namespace TheGrid.Tests
 					Sequencer seq = Play(f, 'v', 'g');
 					Ui.Call(f, "OnKeyDown", new KeyEventArgs(Keys.Space));
 					Ui.Click(pad, 30, 128);
-					Until(() => Count(midi, "91") == 1);
+					Ui.Until(() => Count(midi, "91") == 1);
 					Ui.Click(pad, 230, 128);
-					Until(() => Count(midi, "91") == 2);
+					Ui.Until(() => Count(midi, "91") == 2);
 					int q = seq.Position;
-					Until(() => seq.Position > q + 48);
+					Ui.Until(() => seq.Position > q + 48);
 					Assert.Equal(0, Count(midi, "81"));
 					// The Start button, focused since it was pressed, gets the key after the form: it starts nothing.
 					q = seq.Position;
 					Ui.Call(f, "OnKeyUp", new KeyEventArgs(Keys.Space));
 					Ui.Call(Ui.Get<Control>(f, "startButton"), "OnKeyUp", new KeyEventArgs(Keys.Space));
 					Assert.True(seq.Position >= q);
-					Until(() => Count(midi, "81") == 2);
+					Ui.Until(() => Count(midi, "81") == 2);
 					Assert.Equal(new[] { "81 3C 3F", "81 43 3F" }, midi.Lines.Where(l => l.StartsWith("81")).OrderBy(l => l));
 					// Panic: a reset, then all notes off on each of the 16 channels.
 					int before = midi.Lines.Count;

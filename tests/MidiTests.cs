@@ -184,8 +184,7 @@ namespace TheGrid.Tests
 					WaitFor(cap, "90 3C 64");
 					Ui.Click(bar, bar.Width - 12, bar.Height / 2);
 					Assert.InRange(bar.Value, 289, 383);
-					for (int i = 0; i < 300 && !open.Enabled; i++)
-						Ui.Pump(5);
+					Ui.Until(() => open.Enabled);
 					Assert.True(open.Enabled);
 					Assert.Equal(new[] { "90 3C 64", "92 3C 64" }, cap.Lines.Where(l => l[0] == '9'));
 				}

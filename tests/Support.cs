@@ -61,6 +61,13 @@ namespace TheGrid.Tests
 			} while (DateTime.Now < end);
 		}
 
+		/// <summary>Pumps until done (at most 1.5 s).</summary>
+		public static void Until(Func<bool> done)
+		{
+			for (DateTime end = DateTime.Now.AddMilliseconds(1500); !done() && DateTime.Now < end; )
+				Pump(5);
+		}
+
 		/// <summary>A left click at (x, y), or the middle of the control, through its own mouse handlers.</summary>
 		public static void Click(Control c, int x = -1, int y = -1, MouseButtons button = MouseButtons.Left)
 		{

@@ -85,7 +85,6 @@ namespace GridDefinitions
 			// disables delete when only one item of a kind is left, so the tree always keeps at
 			// least one definition and each definition keeps at least one note list.
 			SelectFirstDef();
-			SetButtons();
 		}
 
 		private void DoNew()
