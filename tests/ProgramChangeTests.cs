@@ -30,10 +30,14 @@ namespace TheGrid.Tests
 		}
 
 		// Types into the open editor's text box, then presses a key through the grid's own handling.
+		// A number goes in place of the up-down box's selection, as typed keys do.
 		static void Type(GridControl g, string field, string text, Keys key)
 		{
 			Control editor = Editor(g, field);
-			(editor as TextBoxBase ?? editor.Controls.OfType<TextBoxBase>().First()).Text = text;
+			if (editor is TextBoxBase)
+				editor.Text = text;
+			else
+				editor.Controls.OfType<TextBoxBase>().First().SelectedText = text;
 			if (key != Keys.None)
 				Ui.Call(g, "ProcessDialogKey", key);
 		}
