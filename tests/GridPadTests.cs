@@ -127,9 +127,22 @@ namespace TheGrid.Tests
 					Assert.Equal(new[] { "81 3C 7F", "81 40 7F", "81 43 7F" }, midi.Lines.Where(l => l[0] == '8').OrderBy(l => l));
 				}
 				Assert.Equal("Chord", Tree(f).Nodes[0].Nodes[0].Text);
-				// Reopened, the editor shows the list's notes.
+				// Reopened, the editor shows the list's notes; closed at once after a key, it sends the
+				// note-off then and its timer stops.
 				bool[] keys = null;
-				Edit(f, e => keys = (bool[])Ui.Get<PianoCntrl.PianoControl>(e, "pianoControl1").KeyStates.Clone());
+				System.Timers.Timer timer = null;
+				using (var midi = new MidiCapture())
+				{
+					Edit(f, e =>
+					{
+						keys = (bool[])Ui.Get<PianoCntrl.PianoControl>(e, "pianoControl1").KeyStates.Clone();
+						timer = Ui.Get<System.Timers.Timer>(e, "timer1");
+						List(2, "Chord", new[] { 62 })(e);
+						Ui.Click(Ui.Get<Control>(e, "buttonClose"));
+					});
+					Assert.Equal(new[] { "91 3E 7F", "81 3E 7F" }, midi.Lines);
+					Assert.False(timer.Enabled);
+				}
 				Assert.Equal(CEG, Enumerable.Range(0, 128).Where(n => keys[n]));
 			});
 		}
@@ -186,6 +199,19 @@ namespace TheGrid.Tests
 					}
 					Assert.True(heights[0] < heights[1] && heights[1] < heights[2]);
 				}
+			});
+		}
+
+		[Fact]
+		public void AValueSetOnThePadPutsTheMarkerWhereAPressGivesItBack()
+		{
+			Run(null, f =>
+			{
+				XYController pad = Pad(f);
+				pad.XValue = 150;
+				pad.YValue = 50;
+				Ui.Click(pad, Ui.Get<int>(pad, "xPixel"), Ui.Get<int>(pad, "yPixel"));
+				Assert.Equal(new[] { 150, 50 }, new[] { pad.XValue, pad.YValue });
 			});
 		}
 
@@ -327,6 +353,11 @@ namespace TheGrid.Tests
 					Ui.Click(Ui.Get<Control>(e, "buttonOkay"));
 				});
 				Assert.Equal("k - Bass", Tree(f).Nodes[1].Text);
+				// A clone (of the first definition) does not make the next one picked pass its notes on twice.
+				Pick(f, 0, -1, MouseButtons.Right);
+				Menu(f, "menuClone");
+				int passed = 0;
+				((GridDefinitions.GridDefinitionsCntrl)Defs(f)).GridCntrlNoteEvent += delegate { passed++; };
 				XYController pad = Pad(f);
 				using (var midi = new MidiCapture())
 				{
@@ -335,15 +366,16 @@ namespace TheGrid.Tests
 					Assert.Same(Tree(f).Nodes[1], Tree(f).SelectedNode);
 					Ui.Click(pad, 128, 128);
 					Ui.Until(() => Count(midi, "92") == 1);
+					Assert.Equal(1, passed);
 					// Wheel away from the user: the previous definition; towards: the next; none past either end.
 					foreach (int delta in new[] { 120, 120 })
 						Ui.Call(pad, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 9, 9, delta));
 					Assert.Same(Tree(f).Nodes[0], Tree(f).SelectedNode);
 					Ui.Click(pad, 128, 128);
 					Ui.Until(() => Count(midi, "91") == 1);
-					foreach (int delta in new[] { -120, -120 })
+					foreach (int delta in new[] { -120, -120, -120 })
 						Ui.Call(pad, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 9, 9, delta));
-					Assert.Same(Tree(f).Nodes[1], Tree(f).SelectedNode);
+					Assert.Same(Tree(f).Nodes[2], Tree(f).SelectedNode);
 					Assert.Equal(new[] { "C2 21", "92 30 3F", "91 40 3F", "C2 21" }, midi.Lines.Where(l => l[0] == 'C' || l.StartsWith("91") || l.StartsWith("92")));
 				}
 			});

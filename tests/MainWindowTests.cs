@@ -187,18 +187,24 @@ namespace TheGrid.Tests
 		{
 			string path = WriteSetup(NewSetup());
 			string missing = Path.Combine(Path.GetTempPath(), "tg-missing-" + Guid.NewGuid().ToString("N") + ".tgd");
+			Storage odd = NewSetup();
+			odd.trackInfo.Add(new Hashtable());
+			string foreign = WriteSetup(odd);
 			MainForm f = Ui.NewMainForm();
 			try
 			{
 				Assert.Equal(new[] { "File Not Found: File " + missing + " not found" }, Ui.MessageBoxes(() => f.OpenMRUFile(missing)));
 				Assert.Empty(Recent(f).MenuItems);
+				// A file holding a type that no setup has is not read.
+				Assert.Equal(new[] { "File Not Found: File " + foreign + " not found" }, Ui.MessageBoxes(() => f.OpenMRUFile(foreign)));
+				Assert.Equal("Grid Definition", Ui.Find<TreeView>(f, "treeView1").Nodes[0].Text);
 				f.OpenMRUFile(path);
 				File.WriteAllText(path, "not a setup");
 				MenuItem item = Recent(f).MenuItems.Cast<MenuItem>().Single();
 				Assert.Equal(new[] { "File Not Found: File " + path + " not found" }, Ui.MessageBoxes(() => item.PerformClick()));
 				Assert.Empty(Recent(f).MenuItems);
 			}
-			finally { f.Close(); f.Dispose(); File.Delete(path); }
+			finally { f.Close(); f.Dispose(); File.Delete(path); File.Delete(foreign); }
 		}
 
 		[Fact]

@@ -543,13 +543,15 @@ namespace GridDefinitions
 					{
 						// The first call runs before any definition has been subscribed, and
 						// currentGridDefinition may be null then; the empty catch absorbs that
-						// case. The handler is removed before adding, so the event never fires
-						// twice for one definition.
+						// case. The handler is removed before adding, from the old definition and
+						// from the new one (Clone subscribes every definition), so the event never
+						// fires twice for one definition.
 						try{currentGridDefinition.GridDefinitionNoteEvent -= new GridDefinitionEventHandler(currentGridDefinition_GridDefinitionNoteEvent);}catch{}
 						currentNode = node;
 						// GetDef also sets currentIndex, which keeps AdjustGridDef stepping from
 						// the definition just selected.
 						currentGridDefinition = GetDef(currentNode.Id);
+						currentGridDefinition.GridDefinitionNoteEvent -=new GridDefinitionEventHandler(currentGridDefinition_GridDefinitionNoteEvent);
 						currentGridDefinition.GridDefinitionNoteEvent +=new GridDefinitionEventHandler(currentGridDefinition_GridDefinitionNoteEvent);
 						// The note lists are reinitialised, then program changes are sent on every
 						// selection, so the output matches the chosen definition before any notes

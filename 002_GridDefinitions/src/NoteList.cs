@@ -38,6 +38,8 @@ namespace GridDefinitions
             reverseNotes = false;
             uniqueNotes = false;
             midiChannel = 1;
+            // -1 never matches a real index, so the first note is never taken for a repeat.
+            lastIndex = -1;
             VMin = 0;
             VMax = 127;
             theNotes = new ArrayList();
@@ -286,6 +288,9 @@ namespace GridDefinitions
             set
             {
                 theNotes = value;
+                // As in AddNote; an empty list is never divided (GetNote returns first).
+                if (theNotes.Count != 0)
+                    unitsPerNote = 201 / theNotes.Count ;
             }
         }
         #endregion
@@ -295,7 +300,7 @@ namespace GridDefinitions
         {
             NoteList newList = new NoteList(parentId);
             // Shallow copy: the clone shares the same GridNote objects, and lastIndex is not
-            // copied.
+            // copied (the clone starts at -1).
             newList.theNotes = (ArrayList)(this.theNotes.Clone()); ;
             newList.ParentId = ParentId;
             newList.myName = myName;

@@ -643,6 +643,12 @@ namespace GridDefinitions
 
 		private void buttonClose_Click(object sender, System.EventArgs e)
 		{
+			// The editor is not shown again: its timer goes, and the notes still sounding get
+			// their note-offs now.
+			this.timer1.Dispose();
+			foreach (GridNote theNote in queuedNotes)
+				this.midiOut.Send(theNote.theMidiMsg);
+			queuedNotes.Clear();
 			this.Close();
 		}
 

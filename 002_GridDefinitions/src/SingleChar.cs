@@ -41,6 +41,8 @@ namespace GridDefinitions
 				Text = "";
 				Refresh();
 				Text = e.KeyChar.ToString() ;
+				// Handled, so the default handling does not insert the key a second time.
+				e.Handled = true;
 			}
 		}
 
@@ -91,6 +93,7 @@ namespace GridDefinitions
 		  SolidBrush b =  new SolidBrush(bgrnd);
 		  // Draw rectangle to screen.
 		  e.Graphics.FillRectangle(b,r);
+		  b.Dispose();
 		  SolidBrush br =  new SolidBrush(fore);
 		  try
 		  {
@@ -101,6 +104,7 @@ namespace GridDefinitions
 		  catch
 		  {
 		  }
+		  br.Dispose();
 		}
 	}
 }

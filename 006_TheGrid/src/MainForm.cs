@@ -1318,21 +1318,34 @@ namespace TheGrid
             if (rk != null)
             {
                 rk.SetValue("MidiThru", menuThru.Checked.ToString());
+                rk.Close();
             }
         }
 
         private void menuHome_Click(object sender, System.EventArgs e)
         {
-            
-             ProcessStartInfo psi = new ProcessStartInfo(this.getDefaultBrowser(), "http://fernwood.example/");
-            Process.Start(psi);
-
+            try
+            {
+                ProcessStartInfo psi = new ProcessStartInfo(this.getDefaultBrowser(), "http://fernwood.example/");
+                Process.Start(psi);
+            }
+            catch
+            {
+                MsgBox.Show("Web browser not found!  ", "Browser Open Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void menuFeedBack_Click(object sender, System.EventArgs e)
         {
-            ProcessStartInfo psi = new ProcessStartInfo(this.getDefaultBrowser(), "http://fernwood.example/cgi-bin/MFEntry?owner=fernwood");
-            Process.Start(psi);
+            try
+            {
+                ProcessStartInfo psi = new ProcessStartInfo(this.getDefaultBrowser(), "http://fernwood.example/cgi-bin/MFEntry?owner=fernwood");
+                Process.Start(psi);
+            }
+            catch
+            {
+                MsgBox.Show("Web browser not found!  ", "Browser Open Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void menuReadme_Click(object sender, System.EventArgs e)
@@ -1530,7 +1543,8 @@ namespace TheGrid
         private void UpdateTempo(object sender, System.EventArgs e)
         {
             updateTempo = false;// necessary to keep from ping ponging the event
-            this.tempoNumericUpDown.Value = 60000000 / sequencer1.Tempo;
+            // A file's tempo outside the control's range shows as the nearest end of it.
+            this.tempoNumericUpDown.Value = Math.Max(this.tempoNumericUpDown.Minimum, Math.Min(this.tempoNumericUpDown.Maximum, 60000000 / sequencer1.Tempo));
             updateTempo = true;
         }
 
@@ -1764,7 +1778,7 @@ namespace TheGrid
                     }
                 }
 
-                
+                rk.Close();
             }
             
             this.gridDefinitionsCntrl1.GridCntrlNoteEvent += new GridCntrlEventHandler(this.gridDefinitionsCntrl1_GridCntrlNoteEvent);
@@ -1981,11 +1995,12 @@ namespace TheGrid
         private bool ReadSetup(string filename)
         {
             Storage inFile = new Storage();
-            
+            Stream TestFileStream = null;
             try
             {
-                Stream TestFileStream = File.Open(filename, FileMode.Open);
+                TestFileStream = File.Open(filename, FileMode.Open);
                 BinaryFormatter binaryRead = new BinaryFormatter();
+                binaryRead.Binder = new StorageBinder();
                 inFile = (Storage)binaryRead.Deserialize(TestFileStream);
                 this.gridDefinitionsCntrl1.TheDefs = inFile.theDefinitions;
                 this.gridDefinitionsCntrl1.RebuildTree();
@@ -2019,6 +2034,10 @@ namespace TheGrid
             {
                 return false;
             }
+            finally
+            {
+                if (TestFileStream != null) TestFileStream.Close();
+            }
         
         }
 
@@ -2039,6 +2058,7 @@ namespace TheGrid
                 if (rk != null)
                 {
                     rk.SetValue("MidiOutput", deviceId.ToString());
+                    rk.Close();
                 }
 
             }
@@ -2057,6 +2077,7 @@ namespace TheGrid
                 if (rk != null)
                 {
                     rk.SetValue("MidiInput", deviceId.ToString());
+                    rk.Close();
                 }
             }
             catch

@@ -33,6 +33,8 @@ public class TBSingleChar : System.Windows.Forms.TextBox
 			this.Text = "";
 			this.Refresh();
 			this.Text = ""+e.KeyChar;
+			// Handled, so the default handling does not insert the key a second time.
+			e.Handled = true;
 		}
 	}
 	protected override void OnGotFocus(EventArgs e) 
@@ -75,6 +77,7 @@ public class TBSingleChar : System.Windows.Forms.TextBox
 		Rectangle r=new Rectangle(0,0,this.Width,this.Height);
 		SolidBrush b = new SolidBrush(bgrnd);
 		e.Graphics.FillRectangle(b,r);
+		b.Dispose();
 		SolidBrush c = new SolidBrush(fore);
 		try 
 		{
@@ -82,6 +85,7 @@ public class TBSingleChar : System.Windows.Forms.TextBox
 			e.Graphics.DrawString(this.Text.Substring(0,1),this.Font,c,r);
 		}
 		catch{}
+		c.Dispose();
     }
 }
 }

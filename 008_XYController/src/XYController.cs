@@ -53,8 +53,8 @@ namespace XY_Controller
 			yMin = 0;
 			yMax = 100;
 			yRange = 100;
-			// The property is set here, not the field, which only invalidates; SetRanges below
-			// still reads the assigned value.
+			// The property is set here, not the field; SetRanges below runs again once the locator
+			// size is set.
 			BorderWidth = 4;
 			locatorSize = 10;
 			borderColor = Color.Navy;
@@ -94,6 +94,7 @@ namespace XY_Controller
 			set
 			{
 				gridEnabled = value;					
+				Invalidate();
 			}
 		}
 
@@ -107,6 +108,7 @@ namespace XY_Controller
 			set
 			{
 				gridColor = value;					
+				Invalidate();
 			}
 		}
 
@@ -121,6 +123,7 @@ namespace XY_Controller
 			set
 			{
 				gridInterval = value;					
+				Invalidate();
 			}
 		}
 
@@ -156,15 +159,9 @@ namespace XY_Controller
 					// The pixels are recomputed before the event fires, so a handler that reads
 					// the position sees the new marker location.
 					PixelsFromValues();
-					try
+					if( XValueChanged != null )
 					{
-						// A try/catch with an empty body swallows the NullReferenceException
-						// raised when no handler is attached, as well as any exception a handler
-						// throws.
 						XValueChanged(this, new EventArgs());
-					}
-					catch
-					{
 					}
 					Invalidate();
 				}
@@ -185,12 +182,9 @@ namespace XY_Controller
 				{
 					yValue = value;
 					PixelsFromValues();
-					try
+					if( YValueChanged != null )
 					{
 						YValueChanged(this, new EventArgs());
-					}
-					catch
-					{
 					}
 					Invalidate();
 				}
@@ -216,7 +210,7 @@ namespace XY_Controller
 			}
 		}
 
-		[Bindable(true), Category("Behavior"), DefaultValue(0),
+		[Bindable(true), Category("Behavior"), DefaultValue(100),
 		Description("Maximum X Value")]		
 		public int XMax
 		{
@@ -254,7 +248,7 @@ namespace XY_Controller
 			}
 		}
 
-		[Bindable(true), Category("Behavior"), DefaultValue(0),
+		[Bindable(true), Category("Behavior"), DefaultValue(100),
 		Description("Maximum Y Value")]		
 		public int YMax
 		{
@@ -286,6 +280,7 @@ namespace XY_Controller
 				if( borderWidth != value )
 				{
 					borderWidth = value;
+					SetRanges();
 					Invalidate();
 				}
 			}
@@ -304,6 +299,7 @@ namespace XY_Controller
 				if( locatorSize != value )
 				{
 					locatorSize = value;
+					SetRanges();
 					Invalidate();
 				}
 			}
@@ -367,8 +363,8 @@ namespace XY_Controller
 				p2.X = Width;
 				do
 				{
-					// The grid uses the same mapping and flip as PixelsFromValues, so the lines
-					// line up with the marker positions. The do/while always draws at least one
+					// The grid maps each interval over the full pixel range and flips it as
+					// PixelsFromValues does. The do/while always draws at least one
 					// line even when gridInterval is at least yMax, and a gridInterval of zero or
 					// less never ends the loop.
 					f = (float)tempI / (float)yRange;
@@ -399,6 +395,7 @@ namespace XY_Controller
 
 					tempI += gridInterval;
 				} while (tempI < xMax);      
+				gp.Dispose();
 			}
 
 			if( borderWidth != 0 )
@@ -410,6 +407,7 @@ namespace XY_Controller
 					( p,
 					BorderWidth / 2, BorderWidth /2,
 					Width-BorderWidth, Height-BorderWidth);
+				p.Dispose();
 			}
 
 			if( theMouseDown == true )
@@ -420,6 +418,7 @@ namespace XY_Controller
 				e.Graphics.DrawRectangle(p2, 
 					xPixel-halfLocator, yPixel-halfLocator,
 					locatorSize,locatorSize);    
+				p2.Dispose();
 			}
 			else
 			{
@@ -427,6 +426,7 @@ namespace XY_Controller
 				e.Graphics.DrawRectangle(p3,
 					xPixel-halfLocator, yPixel-halfLocator,
 					locatorSize,locatorSize);    
+				p3.Dispose();
 			}
 		}
 
@@ -440,9 +440,7 @@ namespace XY_Controller
 		}
 
 		/// <summary>
-		/// Must run after any change to size, border, locator size or min/max. BorderWidth and
-		/// LocatorSize do not call it, so their new values only take effect on the next resize or
-		/// control creation.
+		/// Must run after any change to size, border, locator size or min/max.
 		/// </summary>
 		protected void SetRanges()
 		{
@@ -458,11 +456,11 @@ namespace XY_Controller
 
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			// Moves are ignored unless a press is in progress, and the base class is only notified
-			// while dragging.
+			// The base class is always notified; moves change the marker only while a press is in
+			// progress.
+			base.OnMouseMove (e);            
 			if( theMouseDown == true )
 			{
-				base.OnMouseMove (e);            
 				bool newValue = false;
 
 				if( xPixel != e.X )
@@ -510,25 +508,26 @@ namespace XY_Controller
 			{
 				GridMouseDown(this,new EventArgs() );
 			}
-			// This reuses the drag path so that a press without movement still repaints. Because
-			// xPixel and yPixel were just set from the same point, the move handler finds no
-			// change unless clamping altered them.
+			// This reuses the drag path. Because xPixel and yPixel were just set from the same
+			// point, the move handler finds no change unless clamping altered them, so the press
+			// repaints here.
 			this.OnMouseMove(e);
+			Invalidate();
 		}
 
 		protected void PixelsFromValues()
 		{
-			// The value is divided by the full range without subtracting yMin, and the result is
-			// clamped to offset before the flip, so the top pixel is never above offset. Example:
-			// yValue 50, yRange 100, yPixelRange 86 gives 43, flipped to |43-86|+offset = 43+14 =
-			// 57.
-			float f = (float)yValue / (float)yRange;            
-			yPixel = Convert.ToInt32( f * yPixelRange );
+			// The inverse of ValuesFromPixels: the value's share of its range is laid over the span
+			// from offset to the pixel range, and the result is clamped to offset before the flip,
+			// so the top pixel is never above offset. Example: yValue 50, yRange 100, yPixelRange 86,
+			// offset 14 gives 36+14 = 50, flipped to |50-86|+offset = 36+14 = 50.
+			float f = (float)(yValue - yMin) / (float)yRange;            
+			yPixel = Convert.ToInt32( f * (yPixelRange - offset) ) + offset;
 			yPixel = Math.Max( yPixel, offset ); 
 			yPixel = Math.Abs(yPixel - yPixelRange) + offset;
 
-			f = (float)xValue / (float)xRange;
-			xPixel = Convert.ToInt32( f * xPixelRange );
+			f = (float)(xValue - xMin) / (float)xRange;
+			xPixel = Convert.ToInt32( f * (xPixelRange - offset) ) + offset;
 			xPixel = Math.Max( xPixel, offset );
 		}
 
@@ -557,23 +556,17 @@ namespace XY_Controller
 			if( tempX != xValue )
 			{
 				xValue = tempX;
-				try 
+				if( XValueChanged != null )
 				{
 					XValueChanged(this, new EventArgs());
-				} 
-				catch 
-				{
 				}
 			}
 			if( tempY != yValue )
 			{
 				yValue = tempY;
-				try 
+				if( YValueChanged != null )
 				{
 					YValueChanged(this, new EventArgs());
-				} 
-				catch 
-				{
 				}
 			}      
 		}

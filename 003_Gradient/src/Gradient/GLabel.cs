@@ -65,6 +65,7 @@ namespace Gradient
 
 			// and fill it with our gradient
 			e.Graphics.FillRectangle(brush,r);
+			brush.Dispose();
 
 			// ---------------------------------
 			// create a brush for the text
@@ -88,6 +89,8 @@ namespace Gradient
 
 			// draw the text onto the control
 			e.Graphics.DrawString(this.Text,this.Font,brushString,rectS,strFormat);
+			brushString.Dispose();
+			strFormat.Dispose();
 		}
 	}
 }

@@ -123,6 +123,7 @@ namespace MidiHandler
 					{
 						argKey.SetValue("VelocityLow",  vLow.BackColor.ToArgb().ToString());
 						argKey.SetValue("VelocityHigh", vHigh.BackColor.ToArgb().ToString());
+						argKey.Close();
 					}
 
 					components.Dispose();
@@ -571,6 +572,7 @@ namespace MidiHandler
 
                 gradient.Refresh();
                 pianoControl1.BuildColorArray();
+                argKey.Close();
             }
 
             base.OnLoad(e);

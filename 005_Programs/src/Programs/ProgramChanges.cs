@@ -460,7 +460,7 @@ namespace Programs
 			this.PC16.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Center;
 			this.PC16.VisibleIndex = 16;
 			this.PC16.Width = 40;
-			this.PC16.Initialize("PC16",typeof(string));
+			this.PC16.Initialize("PC16",typeof(short));
 			// 
 			// dataRowTemplate1
 			// 
@@ -840,6 +840,7 @@ namespace Programs
 			// Our border:
 			Pen blackPen = new Pen(System.Drawing.Color.LightSlateGray, 2.0F);
 			e.Graphics.DrawRectangle(blackPen, 0, 0, this.Width, this.Height);
+			blackPen.Dispose();
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)

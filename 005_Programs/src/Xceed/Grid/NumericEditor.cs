@@ -51,8 +51,8 @@ namespace Xceed.Grid
 		{
             if( value == null || value is DBNull )
             {
-                // An empty cell shows as 0, which only fits a range that includes 0.
-                this.Value = 0;
+                // An empty cell shows as 0, or as the minimum when the range starts above 0.
+                this.Value = Math.Max( this.Minimum, 0 );
                 return;
             }
 
