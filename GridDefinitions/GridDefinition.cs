@@ -192,7 +192,7 @@ namespace GridDefinitions
         {
             for (int i = 0; i < theNoteList.Count; i++)
             {
-                NoteList l = (NoteList)theNoteList[i]; ;
+                NoteList l = (NoteList)theNoteList[i];
                 if (l.Id == theId)
                 {
                     return l;
@@ -221,9 +221,9 @@ namespace GridDefinitions
         /// </summary>
         /// <param name="xVal">X value that user click in the grid</param>
         /// <param name="yVal">Y value that user click in the grid</param>
-        public void          GetNotes(int xVal, int yVal)
+        public void GetNotes(int xVal, int yVal)
         {
-            GridNote theNote = new GridNote(1, 0, 0, 0);
+            GridNote theNote;
             foreach (NoteList n in theNoteList)
             {
                 // Cloning lets transposition change this copy without altering the note stored in

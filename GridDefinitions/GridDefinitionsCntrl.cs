@@ -62,7 +62,7 @@ namespace GridDefinitions
 		{
 			switch(currentNode.MyType)
 			{
-				case 1:
+				case (int)NodeTypes.GridDef:
 					for(int j =0; j< theDefs.Count;j++)
 					{
 						GridDefinition b = (GridDefinition) theDefs[j];
@@ -75,7 +75,7 @@ namespace GridDefinitions
 					}
 					treeView1.Nodes.Remove(currentNode);
 					break;
-				case 2:
+				case (int)NodeTypes.NotesDef:
 					GridDefinition c = GetDef(currentNode.ParentId);
 					c.DeleteNoteList(currentNode.Id);
 					currentNode.Remove();
@@ -91,14 +91,14 @@ namespace GridDefinitions
 		{
 			switch(currentNode.MyType)
 			{
-				case 1:
+				case (int)NodeTypes.GridDef:
 					// A new definition always gets one note list at once. It is selected after
 					// that, so its program changes are sent with the list in place.
 					System.DateTime id = AddGridDef();
 					AddNoteList(id);
 					SelectNode(id);
 					break;
-				case 2:
+				case (int)NodeTypes.NotesDef:
 					GridDefinition d = GetDef(currentNode.ParentId);
 					AddNoteList(d.Id);
 					break;
@@ -116,20 +116,20 @@ namespace GridDefinitions
 			}
 			switch (currentNode.MyType)
 			{
-				case 1:
+				case (int)NodeTypes.GridDef:
 					// For a definition node ParentId equals Id (AddGridDef and RebuildTree build
 					// it that way), so either one finds the definition.
 					GridDefinition gdef = GetDef(currentNode.ParentId);
 					GridDefinitionEditor es = new GridDefinitionEditor(gdef);
 					es.ToolTip(this.toolTip1.Active);
 					DlgBox.ShowDialog(es);
-					string s = (string) gdef.MyName.Clone();
+					string s = gdef.MyName;
 					// The trigger key, when set, prefixes the label, as in "a - Name". A space
 					// means no trigger. RebuildTree uses the same format.
 					if(gdef.Trigger != ' '){s = gdef.Trigger.ToString() + " - " + s;}
 					currentNode.Text = s;
 					break;
-				case 2:
+				case (int)NodeTypes.NotesDef:
 					GridDefinition gdef1 = GetDef(currentNode.ParentId);
 					NoteList nlist = gdef1.GetNoteList(currentNode.Id);
 					NoteListEditor f = new NoteListEditor(nlist);
@@ -158,7 +158,7 @@ namespace GridDefinitions
 			int type = currentNode.MyType;
 			switch(type)
 			{
-				case 1:
+				case (int)NodeTypes.GridDef:
 					// Handlers are removed before the rebuild and added back after, so every
 					// definition in theDefs, the clone included, carries exactly one subscription.
 					DetachEvents();
@@ -184,18 +184,18 @@ namespace GridDefinitions
 					RebuildTree();
 					AttachEvents();
 					break;
-				case 2:
+				case (int)NodeTypes.NotesDef:
 					MyTreeNode nodeClone = currentNode;
-					GridDefinition OwnerPool = GetDef(currentNode.ParentId);
-					NoteList SourcePool = OwnerPool.GetNoteList(currentNode.Id);
-					NoteList nl2 = (NoteList) SourcePool.Clone();
+					GridDefinition ownerDef = GetDef(currentNode.ParentId);
+					NoteList sourceList = ownerDef.GetNoteList(currentNode.Id);
+					NoteList nl2 = (NoteList) sourceList.Clone();
 					nl2.Id = DateTime.Now;
 					nl2.MyName = nl2.MyName+ " - clone";
-					OwnerPool.TheNoteList.Add(nl2);
+					ownerDef.TheNoteList.Add(nl2);
 					// SelectNode selects the owning definition node, so the new tree node is added
 					// as its child before the selection moves to that node.
-					SelectNode(OwnerPool.Id);
-					MyTreeNode ntree = new MyTreeNode(nl2.MyName,2, nodeClone.ParentId,nl2.Id);
+					SelectNode(ownerDef.Id);
+					MyTreeNode ntree = new MyTreeNode(nl2.MyName,(int)NodeTypes.NotesDef, nodeClone.ParentId,nl2.Id);
 					treeView1.SelectedNode.Nodes.Add(ntree);
 					treeView1.SelectedNode = ntree;
 					this.currentNode = ntree;
@@ -431,7 +431,7 @@ namespace GridDefinitions
 		{
 			GridDefinition gdef = new GridDefinition();
 			TheDefs.Add(gdef);
-			MyTreeNode groupNode = new MyTreeNode("Grid Definition",1,gdef.Id,gdef.Id);
+			MyTreeNode groupNode = new MyTreeNode("Grid Definition",(int)NodeTypes.GridDef,gdef.Id,gdef.Id);
 			treeView1.Nodes.Add(groupNode);
 			currentNode = groupNode;
 			return gdef.Id;
@@ -442,16 +442,16 @@ namespace GridDefinitions
 			treeView1.Nodes.Clear();
 			foreach(GridDefinition gdef in theDefs)
 			{
-				string s = (string) gdef.MyName.Clone();
+				string s = gdef.MyName;
 				if(gdef.Trigger != ' '){s = gdef.Trigger.ToString() + " - " + s;}
-				MyTreeNode groupNode = new MyTreeNode(s,1,gdef.Id,gdef.Id);
+				MyTreeNode groupNode = new MyTreeNode(s,(int)NodeTypes.GridDef,gdef.Id,gdef.Id);
 				treeView1.Nodes.Add(groupNode);
 				currentNode = groupNode;
 				treeView1.SelectedNode = groupNode;
 				ArrayList nlist = gdef.TheNoteList;
 				foreach(NoteList nl in nlist)
 				{
-					MyTreeNode node = new MyTreeNode(nl.MyName,2,gdef.Id,nl.Id);
+					MyTreeNode node = new MyTreeNode(nl.MyName,(int)NodeTypes.NotesDef,gdef.Id,nl.Id);
 					treeView1.SelectedNode.Nodes.Add(node);
 				}
 			}
@@ -539,7 +539,7 @@ namespace GridDefinitions
 				if(node.Id.Ticks == theId.Ticks)
 				{
 					treeView1.SelectedNode = node;
-					if(node.MyType == 1)
+					if(node.MyType == (int)NodeTypes.GridDef)
 					{
 						// The first call runs before any definition has been subscribed, and
 						// currentGridDefinition may be null then; the empty catch absorbs that
@@ -573,7 +573,7 @@ namespace GridDefinitions
 				NoteList nl = new NoteList(theId);
 				gdef.AddNoteList(nl);
 				SelectNode(theId);
-				MyTreeNode node = new MyTreeNode("Note List",2,theId,nl.Id);
+				MyTreeNode node = new MyTreeNode("Note List",(int)NodeTypes.NotesDef,theId,nl.Id);
 				treeView1.SelectedNode.Nodes.Add(node);
 				treeView1.SelectedNode = node;
 				currentNode = node;
@@ -597,8 +597,7 @@ namespace GridDefinitions
 			// Requires initMidi to have been called; midiOut is used without a check.
 			foreach(ChannelMessage msg in currentGridDefinition.ProgramChanges)
 			{
-				ChannelMessage pc = msg;
-				midiOut.Send(pc);
+				midiOut.Send(msg);
 			}
 		}
 
@@ -627,7 +626,7 @@ namespace GridDefinitions
 		{
 			switch(currentNode.MyType)
 			{
-				case 1: //Grid
+				case (int)NodeTypes.GridDef:
 					if(theDefs.Count>1)
 					{
 						this.deleteButton.Enabled = true;
@@ -639,7 +638,7 @@ namespace GridDefinitions
                         this.menuDelete.Enabled =false;
 					}
 					break;
-				case 2:  // NoteList
+				case (int)NodeTypes.NotesDef:
 					GridDefinition gdef = GetDef(currentNode.ParentId);
 					ArrayList nlist = gdef.TheNoteList;
 					if(nlist.Count>1)
@@ -665,7 +664,7 @@ namespace GridDefinitions
 				// GetNodeAt returns null when the click misses a node. The catch then falls back
 				// to the first definition.
 				currentNode = (MyTreeNode) treeView1.GetNodeAt(e.X,e.Y);
-				if(currentNode.MyType == 1)
+				if(currentNode.MyType == (int)NodeTypes.GridDef)
 				{
 					SelectNode(currentNode.Id);
 				}

@@ -122,7 +122,7 @@ namespace GridDefinitions
                     int realVal = Math.Abs(yVal - YMin - (YMax - YMin)) ;
                     float percentage = (float)realVal /(float) (YMax - YMin) ;
                     // Convert.ToInt32 rounds, unlike the truncating cast in the other branch.
-                    theNote.theMidiMsg.Data2 = Convert.ToInt32((float)percentage * (VMax - VMin) ) + VMin;
+                    theNote.theMidiMsg.Data2 = Convert.ToInt32(percentage * (VMax - VMin) ) + VMin;
                 }
                 else
                 {
@@ -301,7 +301,7 @@ namespace GridDefinitions
             NoteList newList = new NoteList(parentId);
             // Shallow copy: the clone shares the same GridNote objects, and lastIndex is not
             // copied (the clone starts at -1).
-            newList.theNotes = (ArrayList)(this.theNotes.Clone()); ;
+            newList.theNotes = (ArrayList)(this.theNotes.Clone());
             newList.ParentId = ParentId;
             newList.myName = myName;
             // The clone keeps the same Id, unlike a new list, so lookups by Id match both.
