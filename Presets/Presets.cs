@@ -650,8 +650,7 @@ namespace Presets
 				{
 					for(int j = 0; j < 8; j++)
 					{
-						PresetData pd = new PresetData();
-						data[i,j] = pd;
+						data[i,j] = new PresetData();
 					}
 				}
 			}

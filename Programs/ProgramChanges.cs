@@ -21,7 +21,7 @@ namespace Programs
 			Max
 		};
 
-		private int					currentState = (int) States.Min;
+		private States				currentState = States.Min;
 		private int					lOrg;
 		private int					tOrg;
 		private int					wOrg;
@@ -795,11 +795,11 @@ namespace Programs
 			// supplied an output. Until then, key presses are ignored.
 			if(!inEdit & outputSet){
 				ChannelMessage cm = new ChannelMessage(ChannelCommand.ProgramChange);
-				string accum = keyCode.ToString();
+				string keyText = keyCode.ToString();
 				foreach(DataRow dr in dataGrid.DataRows){
 					// Every row whose key matches is applied, so duplicate keys send all of their
 					// changes.
-					if(Convert.ToString(dr.Cells[0].Value) == accum){
+					if(Convert.ToString(dr.Cells[0].Value) == keyText){
 						for(int i=1;i<17;i++){
 							if(dr.Cells[i].Value != null){
 								// Grid column i maps to MIDI channel i-1. For example, PC1 sends
@@ -838,9 +838,9 @@ namespace Programs
 		{
 			base.OnPaint (e);
 			// Our border:
-			Pen blackPen = new Pen(System.Drawing.Color.LightSlateGray, 2.0F);
-			e.Graphics.DrawRectangle(blackPen, 0, 0, this.Width, this.Height);
-			blackPen.Dispose();
+			Pen borderPen = new Pen(System.Drawing.Color.LightSlateGray, 2.0F);
+			e.Graphics.DrawRectangle(borderPen, 0, 0, this.Width, this.Height);
+			borderPen.Dispose();
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)
@@ -852,8 +852,8 @@ namespace Programs
 
 			// Expanding uses a fixed 715x264 size. BringToFront lets the enlarged panel overlap
 			// neighbouring controls. Image 0 is shown while collapsed and image 1 while expanded.
-			if(currentState == (int) States.Min){
-				currentState = (int) States.Max;
+			if(currentState == States.Min){
+				currentState = States.Max;
 				expander.Image = imageList1.Images[1];
 				// The bounds before expanding (after the form's scaling) are the collapsed layout
 				// that the second click restores.
@@ -865,7 +865,7 @@ namespace Programs
 				this.Width = 715;
 				this.Height = 264;
 			} else {
-				currentState = (int) States.Min;
+				currentState = States.Min;
 				expander.Image = imageList1.Images[0];
 				// Collapsing restores the position and size recorded on expanding.
 				this.Left = lOrg;
