@@ -422,7 +422,7 @@ namespace TheGrid
             this.menuToolTips.Checked = true;
             this.menuToolTips.Index = 0;
             this.menuToolTips.Text = "Tool Tips Enabled";
-            this.menuToolTips.Click += new System.EventHandler(this.menuItem3_Click);
+            this.menuToolTips.Click += new System.EventHandler(this.menuToolTips_Click);
             // 
             // menuHelp
             // 
@@ -1392,7 +1392,7 @@ namespace TheGrid
             mnuFileMRU.Enabled = true;
         }
 
-        private void menuItem3_Click(object sender, System.EventArgs e)
+        private void menuToolTips_Click(object sender, System.EventArgs e)
         {
             menuToolTips.Checked = !menuToolTips.Checked;
             this.gridDefinitionsCntrl1.ToolTip(menuToolTips.Checked);
@@ -1579,7 +1579,7 @@ namespace TheGrid
                     GridNote nt = (GridNote)queuedNotes[i];
                     if ((nt.counter)-- <= 0)
                     {
-                            if ((int)nt.theMidiMsg.Command == (int)ChannelCommand.NoteOn)
+                            if (nt.theMidiMsg.Command == ChannelCommand.NoteOn)
                             {
                                 sendNote(nt);
                             }
@@ -1895,27 +1895,26 @@ namespace TheGrid
 
         private void sendNote(GridNote tn)
         {
-            GridNote gn = tn;
-            gn.counter = this.durationTimeBase.Duration();
+            tn.counter = this.durationTimeBase.Duration();
             if (delayActive)
             {
-                midiDelay1.QueueNote((GridNote)(gn.Clone()));
+                midiDelay1.QueueNote((GridNote)(tn.Clone()));
             }
-            midiHandler.SendToMidi(gn);
+            midiHandler.SendToMidi(tn);
         }
         public void QueueNote(GridNote theNote)
         {
-            bool q = true;
+            bool isNew = true;
             for (int i = queuedNotes.Count - 1; i >= 0; i--)
             {
                 GridNote gn = (GridNote)queuedNotes[i];
                 if (gn.theMidiMsg.MidiChannel == theNote.theMidiMsg.MidiChannel & gn.theMidiMsg.Data1 == theNote.theMidiMsg.Data1)
                 {
-                    q = false;
+                    isNew = false;
                 }
                    
             }
-            if (q)
+            if (isNew)
             {
                 queuedNotes.Add(theNote);
             }
@@ -1994,18 +1993,18 @@ namespace TheGrid
         }
         private bool ReadSetup(string filename)
         {
-            Storage inFile = new Storage();
-            Stream TestFileStream = null;
+            Storage inFile;
+            Stream setupStream = null;
             try
             {
-                TestFileStream = File.Open(filename, FileMode.Open);
+                setupStream = File.Open(filename, FileMode.Open);
                 BinaryFormatter binaryRead = new BinaryFormatter();
                 binaryRead.Binder = new StorageBinder();
-                inFile = (Storage)binaryRead.Deserialize(TestFileStream);
+                inFile = (Storage)binaryRead.Deserialize(setupStream);
                 this.gridDefinitionsCntrl1.TheDefs = inFile.theDefinitions;
                 this.gridDefinitionsCntrl1.RebuildTree();
                 this.OpenMidiFile(inFile.midiFileName);
-                TrackStorage ts = new TrackStorage();
+                TrackStorage ts;
                 for (int i = 0; i < TrackCount; i++)
                 {
                     ts = (TrackStorage)inFile.trackInfo[i];
@@ -2027,7 +2026,7 @@ namespace TheGrid
                 this.linkCheck.Checked = inFile.linkCheck;
                 
                 InitMidi();
-                TestFileStream.Close();
+                setupStream.Close();
                 return true;
             }
             catch
@@ -2036,7 +2035,7 @@ namespace TheGrid
             }
             finally
             {
-                if (TestFileStream != null) TestFileStream.Close();
+                if (setupStream != null) setupStream.Close();
             }
         
         }
