@@ -16,7 +16,7 @@ namespace Timebase
 		private int[] numberThirtySeconds = new int[numberOfNotes];
 		private DevExpress.XtraEditors.CheckEdit[] checkBoxes = new DevExpress.XtraEditors.CheckEdit[numberOfNotes];
 		private MidiDelayEventHandler queuedNoteEvent; //The event that is raised when we are ready to play a queued note
-		private System.EventHandler theEvent;
+		private System.EventHandler onCheckChanged;
 		private TBSingleChar wholeKey;
 		private TBSingleChar halfKey;
 		private TBSingleChar quarterKey;
@@ -43,8 +43,8 @@ namespace Timebase
 		Description("Occurs when value changed")]
 		public event System.EventHandler ValueChanged
 		{
-			add {theEvent += value;}
-			remove {theEvent -= value;}
+			add {onCheckChanged += value;}
+			remove {onCheckChanged -= value;}
 		}
 		
 		#region Properties accesser methods
@@ -460,11 +460,10 @@ namespace Timebase
 
 		private void DoCheckChangedEvent() 
 		{
-			bool b = true;
 			// ValueChanged is raised only when the selected box ends up checked.
-			if (theEvent != null && checkBoxes[currentNote].Checked == b)
+			if (onCheckChanged != null && checkBoxes[currentNote].Checked)
 			{
-				this.theEvent( this, new EventArgs() );
+				this.onCheckChanged( this, new EventArgs() );
 			}
 		}
 		/// <summary>
@@ -472,31 +471,31 @@ namespace Timebase
 		/// </summary>
 		private void halfCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			currentNote = 1;
+			currentNote = (int)DelayTimeValues.Half;
 			DoCheckChangedEvent();
 		}
 
 		private void quarterCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			currentNote = 2;
+			currentNote = (int)DelayTimeValues.Quarter;
 			DoCheckChangedEvent();
 		}
 
 		private void eigthCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			currentNote = 3;
+			currentNote = (int)DelayTimeValues.Eight;
 			DoCheckChangedEvent();
 		}
 
 		private void sixtenthCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			currentNote = 4;
+			currentNote = (int)DelayTimeValues.Sixteen;
 			DoCheckChangedEvent();
 		}
 
 		private void wholeCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			currentNote = 0;
+			currentNote = (int)DelayTimeValues.Whole;
 			DoCheckChangedEvent();
 		}
 	}

@@ -371,31 +371,31 @@ namespace Timebase {
 		/// </summary>
 		public int SetTimeBase(int seqPpqn) {
 			pphn = seqPpqn * 2;
-			int treeTuplet;
+			int stepEnd;
 			// half
 			noteValues[0,0] = pphn;
 			// quarter
 			noteValues[1,0] = pphn/2;
 			noteValues[1,1] = pphn;
 			// eights
-			treeTuplet = pphn/numberOfIndexes[2];
-			int delta = treeTuplet;
+			stepEnd = pphn/numberOfIndexes[2];
+			int delta = stepEnd;
 			for (int i = 0; i < numberOfIndexes[2]; i++) {
-				noteValues[2,i] = treeTuplet;
-				treeTuplet = treeTuplet + delta;
+				noteValues[2,i] = stepEnd;
+				stepEnd = stepEnd + delta;
 			}
 			// sixteens
-			treeTuplet = pphn/numberOfIndexes[3];
-			delta = treeTuplet;
+			stepEnd = pphn/numberOfIndexes[3];
+			delta = stepEnd;
 			for (int i = 0; i < numberOfIndexes[3]; i++) {
-				noteValues[3,i] = treeTuplet;
-				treeTuplet = treeTuplet + delta;
+				noteValues[3,i] = stepEnd;
+				stepEnd = stepEnd + delta;
 			}
-			treeTuplet = pphn/numberOfIndexes[4];
-			delta = treeTuplet;
+			stepEnd = pphn/numberOfIndexes[4];
+			delta = stepEnd;
 			for (int i = 0; i < numberOfIndexes[4]; i++) {
-				noteValues[4,i] = treeTuplet;
-				treeTuplet = treeTuplet + delta;
+				noteValues[4,i] = stepEnd;
+				stepEnd = stepEnd + delta;
 			}
 			return(pphn/16);
 		}
@@ -442,27 +442,27 @@ namespace Timebase {
 
 		#region MouseEvents
 		private void halfCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
-			currentNote = 0;
+			currentNote = (int)TimeValues.Half;
 			DoCheckChangedEvent();
 		}
 
 		private void quarterCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
-			currentNote = 1;
+			currentNote = (int)TimeValues.Quarter;
 			DoCheckChangedEvent();
 		}
 
 		private void eigthCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
-			currentNote = 2;
+			currentNote = (int)TimeValues.Eight;
 			DoCheckChangedEvent();
 		}
 
 		private void sixtenthCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
-			currentNote = 3;
+			currentNote = (int)TimeValues.Sixteen;
 			DoCheckChangedEvent();
 		}
 
 		private void thirtysecondCheck_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
-			currentNote = 4;
+			currentNote = (int)TimeValues.ThirtySecond;
 			DoCheckChangedEvent();
 		}
 		#endregion
@@ -472,9 +472,8 @@ namespace Timebase {
 		/// did not check it stays silent.
 		/// </summary>
 		void DoCheckChangedEvent() {
-			const bool tv = true;
 			if (onCheckChanged != null) {
-				if (checkBoxes[currentNote].Checked == tv) {
+				if (checkBoxes[currentNote].Checked) {
 					onCheckChanged(this, new EventArgs());
 				}
 			}

@@ -550,7 +550,7 @@ namespace XY_Controller
 
 			int offsetXPixel = xPixel - offset;
 			diff = ( xPixelRange ) - offset;
-			f = (float)((float)offsetXPixel / (float)diff);
+			f = (float)offsetXPixel / (float)diff;
 			tempX = Convert.ToInt32( f * xRange ) + XMin;
 
 			if( tempX != xValue )
